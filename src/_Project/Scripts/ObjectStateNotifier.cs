@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ObjectStateNotifier : MonoBehaviour
+{
+    public void NotifyNextObjectState()
+    {
+        ObjectStates.Instance.MoveOn();
+    }
+}
