@@ -21,14 +21,12 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public override string ToString() { return "(" + Player.Num(x) + ", " + Player.Num(y) + ", " + Player.Num(z) + ")"; }
 	}
 
 	public struct Color
@@ -36,7 +34,6 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
-		public static Color white { get { return new Color(1, 1, 1, 1); } }
 	}
 
 	public struct Rect
@@ -60,7 +57,6 @@ namespace UnityEngine
 		static System.Random rng = new System.Random();
 		public static int seed { set { rng = new System.Random(value); } }
 		public static int Range(int min, int max) { return min < max ? rng.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 	}
 
 	public static class Screen
@@ -75,7 +71,7 @@ namespace UnityEngine
 		public static Resolution currentResolution { get { return current; } }
 		public static int width { get { return current.width; } }
 		public static int height { get { return current.height; } }
-		public static bool fullScreen { get { return full; } set { SetResolution(width, height, value); } }
+		public static bool fullScreen { get { return full; } }
 		public static bool showCursor
 		{
 			get { return cursorShown; }
@@ -280,9 +276,7 @@ namespace UnityEngine
 		public void SetBool(string param, bool value) { Set(param, value, value ? "true" : "false"); }
 		public void SetInteger(string param, int value) { Set(param, value, value.ToString()); }
 		public void SetFloat(string param, float value) { Set(param, value, Player.Num(value)); }
-		public bool GetBool(string param) { object v; return values.TryGetValue(param, out v) && (bool)v; }
 		public int GetInteger(string param) { object v; return values.TryGetValue(param, out v) ? (int)v : 0; }
-		public float GetFloat(string param) { object v; return values.TryGetValue(param, out v) ? (float)v : 0f; }
 		public void Play(string stateName) { Player.Print("anim " + name + " play " + stateName); }
 	}
 
@@ -291,7 +285,7 @@ namespace UnityEngine
 	public static class GUI
 	{
 		public static GUISkin skin;
-		public static Color color = Color.white;
+		public static Color color;
 
 		// Follows the mouse while the button is held over it.
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)

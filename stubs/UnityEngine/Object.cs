@@ -223,7 +223,6 @@ namespace UnityEngine
 			set { localPosition = up ? value - up.position : value; }
 		}
 
-		public int childCount { get { return children.Count; } }
 		public void Translate(Vector3 translation) { localPosition = localPosition + translation; }
 		public Transform Find(string name) { return children.Find(t => t.name == name); }
 		public Transform FindChild(string name) { return Find(name); }
@@ -240,20 +239,17 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public class WaitForSeconds : YieldInstruction
+	public class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal IEnumerator routine;
 		internal float resumeAt;
 		internal int lastFrame;
-		internal Coroutine waitFor;
 		internal bool done;
 	}
 
@@ -287,13 +283,12 @@ namespace UnityEngine
 				return;
 			}
 			object y = c.routine.Current;
-			c.waitFor = y as Coroutine;
 			c.resumeAt = y is WaitForSeconds ? Time.time + ((WaitForSeconds)y).seconds : 0f;
 		}
 
 		internal bool Ready(Coroutine c)
 		{
-			return !c.done && c.lastFrame < Time.frameCount && Time.time >= c.resumeAt && (c.waitFor == null || c.waitFor.done);
+			return !c.done && c.lastFrame < Time.frameCount && Time.time >= c.resumeAt;
 		}
 
 		// Calls a message method of the script by name; a method that returns IEnumerator runs as a coroutine.

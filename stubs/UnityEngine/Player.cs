@@ -19,15 +19,14 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Backspace = 8, Return = 13, Escape = 27, Space = 32, P = 112 }
+	public enum KeyCode { None, Escape = 27 }
 
 	public static class Input
 	{
-		internal static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		internal static bool button, buttonDown, buttonUp;
 		public static string inputString { get; internal set; } = "";
 		public static Vector3 mousePosition { get; internal set; }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static bool GetMouseButton(int b) { return b == 0 && button; }
@@ -78,7 +77,6 @@ namespace UnityEngine
 			Time.scale = 1;
 			Application.next = null;
 			Quitted = false;
-			Input.held.Clear();
 			Input.button = false;
 			hovered = pressed = null;
 		}
@@ -113,7 +111,7 @@ namespace UnityEngine
 				MonoBehaviour m = c as MonoBehaviour;
 				if (ReferenceEquals(m, null)) continue;
 				if (active && !m.awoken) { m.awoken = true; Safely(() => m.Call("Awake")); }
-				bool live = active && m.on && go.activeInHierarchy;
+				bool live = active && m.on;
 				if (live != m.live) { m.live = live; Safely(() => m.Call(live ? "OnEnable" : "OnDisable")); }
 				if (!active) m.routines.Clear();
 			}
@@ -201,6 +199,7 @@ namespace UnityEngine
 		public static bool Click(string name)
 		{
 			GameObject go = objects.Find(o => o.name == name && o.activeInHierarchy && Clickable(o)) ?? GameObject.Find(name);
+			bool clickable = go && Clickable(go);
 			MouseAt(go && Camera.main ? Camera.main.WorldToScreenPoint(go.transform.position) : Away);
 			Step();
 			Button(true);
@@ -209,7 +208,7 @@ namespace UnityEngine
 			Step();
 			MouseAt(Away);
 			Step();
-			return go && Clickable(go);
+			return clickable;
 		}
 
 		static bool Clickable(GameObject go)
@@ -220,10 +219,8 @@ namespace UnityEngine
 
 		public static void Key(KeyCode key)
 		{
-			Input.held.Add(key);
 			Input.down.Add(key);
 			Step();
-			Input.held.Remove(key);
 			Input.up.Add(key);
 			Step();
 		}
