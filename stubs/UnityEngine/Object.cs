@@ -150,19 +150,31 @@ namespace UnityEngine
 			return Player.objects.FindAll(go => go.tag == tag && go.activeInHierarchy).ToArray();
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		bool Deliver(string methodName, object value)
 		{
 			bool received = false;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour) received |= ((MonoBehaviour)c).Call(methodName, value);
+			return received;
+		}
+
+		static void Check(bool received, string methodName, SendMessageOptions options)
+		{
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.Log("SendMessage " + methodName + " has no receiver!");
 		}
 
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			Check(Deliver(methodName, value), methodName, options);
+		}
+
 		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
+			bool received = false;
 			for (Transform t = transform; t; t = t.parent)
-				t.gameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
+				received |= t.gameObject.Deliver(methodName, value);
+			Check(received, methodName, options);
 		}
 
 		internal void MakeAsset()
