@@ -1,11 +1,12 @@
 // Starts the game as Unity would, at level Main, and plays it with typed commands, one a line.
 using System;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
 {
-	const string Help = "commands: click [NAME] | key NAME | type TEXT | send OBJECT METHOD [ARG] | wait SECONDS | load LEVEL | add SCRIPT";
+	const string Help = "commands: click [NAME [N]] | slide NAME PIXELS | set OBJECT FIELD VALUE | key NAME | type TEXT | send OBJECT METHOD [ARG] | wait SECONDS | load LEVEL | add SCRIPT";
 
 	public static void Main()
 	{
@@ -21,7 +22,29 @@ public static class Program
 				switch (w.Length > 0 ? w[0] : "")
 				{
 					case "click":
-						if (!Player.Click(arg) && arg != "") Console.WriteLine("nothing clickable at " + arg);
+						int n, cut = arg.LastIndexOf(' ');
+						if (cut < 0 || !int.TryParse(arg.Substring(cut + 1), out n)) { n = 1; cut = arg.Length; }
+						if (!Player.Click(arg.Substring(0, cut), n) && arg != "") Console.WriteLine("nothing clickable at " + arg);
+						break;
+					case "slide":
+						string[] d = arg.Split(' ');
+						GameObject slider = GameObject.Find(d[0]);
+						if (slider == null) { Console.WriteLine("no object " + d[0]); break; }
+						Vector3 at = Camera.main.WorldToScreenPoint(slider.transform.position);
+						Player.MouseAt(new Vector3(at.x + float.Parse(d[1], CultureInfo.InvariantCulture), at.y - 5, 0));
+						Player.Button(true);
+						Player.Step();
+						Player.Button(false);
+						Player.Step();
+						break;
+					case "set":
+						string[] f = arg.Split(' ', 3);
+						GameObject holder = GameObject.Find(f[0]);
+						FieldInfo field = null;
+						MonoBehaviour script = holder == null ? null : Array.Find(holder.GetComponents<MonoBehaviour>(), m => (field = m.GetType().GetField(f[1])) != null);
+						if (holder == null) Console.WriteLine("no object " + f[0]);
+						else if (script == null) Console.WriteLine("no field " + f[1] + " on " + f[0]);
+						else field.SetValue(script, Convert.ChangeType(f[2], field.FieldType, CultureInfo.InvariantCulture));
 						break;
 					case "key":
 						Player.Key((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));

@@ -98,7 +98,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
-		static string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "AntiqueShop", "prefs");
+		static string path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "AntiqueShop", "prefs");
 		static Dictionary<string, object> prefs;
 
 		// Where the preferences are kept between runs: the host's setting, not Unity's API.
@@ -227,7 +227,12 @@ namespace UnityEngine
 
 	public static class AudioListener
 	{
-		public static float volume = 1f;
+		static float level = 1f;
+		public static float volume
+		{
+			get { return level; }
+			set { if (value != level) Player.Print("volume " + Player.Num(value)); level = value; }
+		}
 	}
 
 	// Plays its clip for the clip's length in game time.

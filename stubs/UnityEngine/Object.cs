@@ -140,6 +140,8 @@ namespace UnityEngine
 			return null;
 		}
 
+		public T[] GetComponents<T>() where T : Component { return components.FindAll(c => c is T).ConvertAll(c => (T)c).ToArray(); }
+
 		public static GameObject Find(string name)
 		{
 			return Player.objects.Find(go => go.name == name && go.activeInHierarchy);

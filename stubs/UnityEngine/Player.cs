@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -195,10 +196,10 @@ namespace UnityEngine
 			else Input.buttonUp = true;
 		}
 
-		// Mouse over the named object (one with an enabled collider first), button down, up, away; false when nothing there is clickable.
-		public static bool Click(string name)
+		// Mouse over the named object (the Nth with an enabled collider first), button down, up, away; false when nothing there is clickable.
+		public static bool Click(string name, int n = 1)
 		{
-			GameObject go = objects.Find(o => o.name == name && o.activeInHierarchy && Clickable(o)) ?? GameObject.Find(name);
+			GameObject go = objects.Where(o => o.name == name && o.activeInHierarchy).OrderBy(o => !Clickable(o)).Skip(n - 1).FirstOrDefault();
 			bool clickable = go && Clickable(go);
 			MouseAt(go && Camera.main ? Camera.main.WorldToScreenPoint(go.transform.position) : Away);
 			Step();
