@@ -160,6 +160,7 @@ public class JobTests : Play
 	{
 		GlobalSceneFlowManager.A1EndingChoice = "painting";
 		PlayerPrefs.SetInt("sc1start", 1);
+		Resources.Add("Dialogue/ending_painting_sk04", null);
 		Load("A1_ENDING");
 		Until("audio play ending_painting_sk08", 10);
 		Assert.True(Achieved("A1_PAINTING"));
@@ -264,6 +265,7 @@ public class JobTests : Play
 		Player.Key(KeyCode.Escape);
 		ResEntryController[] entries = Object.FindObjectsOfType(typeof(ResEntryController)).Cast<ResEntryController>().ToArray();
 		Assert.Equal(new[] { 800, 1024, 1280, 1366, 1600, 1920 }, entries.Select(e => e.ResWidth));
+		Assert.Equal(6, entries.Select(e => e.transform.localPosition).Distinct().Count());
 		Assert.Equal("Selected", entries[2].transform.Find("Selected").GetComponent<SpriteRenderer>().sprite.name);
 		ClickOn(entries[1].gameObject);
 		Assert.Null(entries[2].transform.Find("Selected").GetComponent<SpriteRenderer>().sprite);

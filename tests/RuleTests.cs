@@ -115,7 +115,7 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void A2SpecialItemTurnsHotSpotsOffAndNoSecondItemLeadsToD()
+	public void A2SpecialItemTurnsHotSpotsOffNoSecondItemLeadsToDAndNoThirdItemPicksAnother()
 	{
 		Load("A2");
 		Player.Wait(10.5f);
@@ -134,6 +134,16 @@ public class RuleTests : Play
 		Send("A2", "CusLeave");
 		Until("level D", 3);
 		Assert.Equal(1, PlayerPrefs.GetInt("ACH_CUS_A2"));
+
+		Player.Log.Clear();
+		Load("A2");
+		Player.Click("owl");
+		Player.Wait(1.1f);
+		Player.Click("spoon");
+		Send("A2", "CusWalkEnd");
+		Until("audio play cus_r1_spoon", 3);
+		Until("audio play sk_followme", 20);
+		Assert.False(Saw("audio play spoon_b"));
 	}
 
 	[Fact]
@@ -209,7 +219,7 @@ public class RuleTests : Play
 	}
 
 	[Fact]
-	public void ResolutionCancelAndCountdownEndGoBack()
+	public void ResolutionCancelAndCountdownEndGoBackAndApplyKeepsAnUnlistedSize()
 	{
 		Load("A1");
 		Player.Key(KeyCode.Escape);
@@ -235,5 +245,11 @@ public class RuleTests : Play
 			Assert.NotNull(Find("AvailableResolutions"));
 			Assert.Equal(0f, Time.timeScale);
 		}
+		Screen.SetResolution(1000, 700, false);
+		Player.Key(KeyCode.Escape);
+		Player.Key(KeyCode.Escape);
+		Player.Click("ResFullscreenCross");
+		Player.Click("Apply");
+		Assert.True(Saw("screen 1000x700 fullscreen"));
 	}
 }

@@ -34,6 +34,7 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color black { get { return new Color(0, 0, 0, 1); } }
+		public static Color white { get { return new Color(1, 1, 1, 1); } }
 	}
 
 	public struct Rect
@@ -66,9 +67,8 @@ namespace UnityEngine
 		// the stand-in's display
 		public static Resolution[] resolutions
 		{
-			get { return new[] { 800, 600, 1024, 768, 1280, 720, 1366, 768, 1600, 900, 1920, 1080, 2560, 1440 }.Chunk(2).Select(p => new Resolution { width = p[0], height = p[1] }).ToArray(); }
+			get { return new[] { 800, 600, 1024, 768, 1280, 720, 1366, 768, 1600, 900, 1600, 1200, 1920, 1080, 2560, 1440 }.Chunk(2).Select(p => new Resolution { width = p[0], height = p[1] }).ToArray(); }
 		}
-		public static Resolution currentResolution { get { return current; } }
 		public static int width { get { return current.width; } }
 		public static int height { get { return current.height; } }
 		public static bool fullScreen { get { return full; } }
@@ -146,11 +146,11 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
-		// What the host put there, else a blank placeholder of the asked type, since the art is missing.
+		// What the host put there (null for nothing or another type), else a blank placeholder of the asked type, since the art is missing.
 		public static Object Load(string path, Type type)
 		{
 			Object found;
-			if (assets.TryGetValue(path, out found) && type.IsInstanceOfType(found)) return found;
+			if (assets.TryGetValue(path, out found)) return type.IsInstanceOfType(found) ? found : null;
 			if (type == typeof(Object)) return null;
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (type == typeof(AudioClip)) return AudioClip.Create(name, 44100, 1, 44100, false);
@@ -309,6 +309,9 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { }
+		// no pixels are kept: nothing is drawn
+		public void SetPixel(int x, int y, Color color) { }
+		public void Apply() { }
 	}
 	public class SpriteRenderer : Component
 	{

@@ -145,7 +145,7 @@ public class A2SceneFlow : MonoBehaviour
 				if (CustomerPositionSelected == 2)
 				{
 					StartCoroutine(StartTalking(SelectedItemString + "_a", "Item2Discussed", ShopKeeper, "Talk", "TalkPause"));
-                    SteamAchievements.Instance.SetProgressForShop("A1", SelectedItemString + "_A");
+                    SteamAchievements.Instance.SetProgressForShop("A2", SelectedItemString + "_A");
                     ItemTracker.SetClickedItem(SelectedItemString);
 					while (!IsStateSet("Item2Discussed"))
 					{
@@ -223,6 +223,7 @@ public class A2SceneFlow : MonoBehaviour
             CameraFade.StartAlphaFade(Color.black, false, 1.5f);
             yield return new WaitForSeconds(1.0f);
             Application.LoadLevel("D");
+            yield break;
         }
 
 		SelectedItem = false;
@@ -234,6 +235,11 @@ public class A2SceneFlow : MonoBehaviour
 			if (SelectedItem && !ShopKeeperTalking)
 				break;
 			yield return null;
+		}
+		if (!SelectedItem)
+		{
+			GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
+			SelectedItemString = items[Random.Range(0, items.Length)].name;
 		}
 		if (SelectedItemString == "clock" || SelectedItemString == "ship" || SelectedItemString == "diadem")
 		{
@@ -383,10 +389,10 @@ public class A2SceneFlow : MonoBehaviour
 				the_animation_object.GetComponent<Animator>().SetBool(talk_pause, false);
 				the_animation_object.GetComponent<Animator>().SetBool(talk_string, false);
 			}
-
-			if (string.IsNullOrEmpty(state_to_set) == false)
-				SetState(state_to_set, true);
 		}
+
+		if (string.IsNullOrEmpty(state_to_set) == false)
+			SetState(state_to_set, true);
 
 		yield return null;
 	}

@@ -411,10 +411,10 @@ public class BSceneFlow : MonoBehaviour
 				the_animation_object.GetComponent<Animator>().SetBool(talk_pause, false);
 				the_animation_object.GetComponent<Animator>().SetBool(talk_string, false);
 			}
-
-			if (string.IsNullOrEmpty(state_to_set) == false)
-				SetState(state_to_set, true);
 		}
+
+		if (string.IsNullOrEmpty(state_to_set) == false)
+			SetState(state_to_set, true);
 
 		yield return null;
 	}

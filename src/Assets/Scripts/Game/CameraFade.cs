@@ -19,6 +19,8 @@ public class CameraFade : MonoBehaviour
 	{
 		Instance = this;
 		FadeTexture = new Texture2D(1, 1);
+		FadeTexture.SetPixel(0, 0, Color.white);
+		FadeTexture.Apply();
 		DontDestroyOnLoad(gameObject);
 	}
 

@@ -46,6 +46,7 @@ public class PauseMenu : MonoBehaviour {
 			if (SFXController.Instance != null && WasSFXActive && SFXController.Instance.audio.loop) {
 				SFXController.Instance.audio.Play ();
 			}
+			WasSFXActive = false;
 		}
 	}
 

@@ -213,6 +213,7 @@ public class A1SceneFlow : MonoBehaviour
             yield return new WaitForSeconds(1.0f);
 
             Application.LoadLevel("A2");
+            yield break;
         }
         ItemTracker.Variation = "B";
         while (!AnimCustomerWalkingDone)
@@ -395,11 +396,11 @@ public class A1SceneFlow : MonoBehaviour
                 the_animation_object.GetComponent<Animator>().SetBool("SitTalking", false);
                 the_animation_object.GetComponent<Animator>().SetBool("EndTalk", true);
             }
+        }
 
-            if (!string.IsNullOrEmpty(state_to_set))
-            {
-                SetState(state_to_set, true);
-            }
+        if (!string.IsNullOrEmpty(state_to_set))
+        {
+            SetState(state_to_set, true);
         }
         yield return null;
     }
@@ -456,11 +457,11 @@ public class A1SceneFlow : MonoBehaviour
                 the_animation_object.GetComponent<Animator>().SetBool(talk_pause, false);
                 the_animation_object.GetComponent<Animator>().SetBool(talk_string, false);
             }
+        }
 
-            if (!string.IsNullOrEmpty(state_to_set))
-            {
-                SetState(state_to_set, true);
-            }
+        if (!string.IsNullOrEmpty(state_to_set))
+        {
+            SetState(state_to_set, true);
         }
         yield return null;
     }

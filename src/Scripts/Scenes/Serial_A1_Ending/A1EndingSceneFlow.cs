@@ -323,11 +323,11 @@ public class A1EndingSceneFlow : MonoBehaviour
                 the_animation_object.GetComponent<Animator>().SetBool(talk_pause, false);
                 the_animation_object.GetComponent<Animator>().SetBool(talk_string, false);
             }
+        }
 
-            if (!string.IsNullOrEmpty(state_to_set))
-            {
-                SetState(state_to_set, true);
-            }
+        if (!string.IsNullOrEmpty(state_to_set))
+        {
+            SetState(state_to_set, true);
         }
         yield return null;
     }

@@ -56,16 +56,17 @@ public class ResManager : MonoBehaviour
     public void ShowResolutions()
     {
         // reset pre-selection
-        PreSelectedResWidth = -1;
-        PreSelectedResHeight = -1;
+        PreSelectedResWidth = Screen.width;
+        PreSelectedResHeight = Screen.height;
 
         int jump_dist = 0;
+        int shown = 0;
         for (int i=0; i<Screen.resolutions.Length; i++)
         {
             // for now, only show these resolutions because we haven't programmed anything else
             if (Screen.resolutions [i].height <= 1080 && Screen.resolutions [i].width <= 1920) {
                 // left or right
-                ResEntryController newres = SpawnResEntry (i % 2 == 0 ? 0 : 2.75f, jump_dist * -0.5f);
+                ResEntryController newres = SpawnResEntry (shown % 2 == 0 ? 0 : 2.75f, jump_dist * -0.5f);
                 newres.SetResolutionOption (Screen.resolutions [i].width, Screen.resolutions [i].height);
 
                 // already used
@@ -79,7 +80,7 @@ public class ResManager : MonoBehaviour
 	
 			
                 // jump a line each other resolution
-                if (i % 2 == 1)
+                if (shown++ % 2 == 1)
                     jump_dist++;
             }
         }
@@ -160,8 +161,8 @@ public class ResManager : MonoBehaviour
     /// </summary>
     public void SetResolution()
     {
-        OldSelectionWidth = Screen.currentResolution.width;
-        OldSelectionHeight = Screen.currentResolution.height;
+        OldSelectionWidth = Screen.width;
+        OldSelectionHeight = Screen.height;
         OldSelectionFullscreen = Screen.fullScreen;
 
 		Debug.Log("Sel width: "+PreSelectedResWidth+" height: "+PreSelectedResHeight+" Fullscreen:"+PreSelectedFullscreen);
