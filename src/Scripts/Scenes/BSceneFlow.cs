@@ -440,16 +440,3 @@ public class BSceneFlow : MonoBehaviour
 			hitboxes.SetActive(false);
 	}
 }
-
-public class Customer_SceneB : MonoBehaviour
-{
-	public static Customer_SceneB Instance = null;
-
-	public Vector3 CustomerEnterPosition;
-	public Vector3 CustomerDeskPosition;
-
-	void Awake()
-	{
-		Instance = this;
-	}
-}
