@@ -284,10 +284,10 @@ public class A1SceneFlow : MonoBehaviour
         AnimShopKeeperSit.SetActive(false);
         if(!SelectedItem)
         {
-            Object[] items = GameObject.FindGameObjectsWithTag("Item");
+            GameObject[] items = GameObject.FindGameObjectsWithTag("Item");
             int ran_item = Random.Range(0,items.Length);
 
-            SelectedItemString = ((GameObject)items[ran_item]).gameObject.name;
+            SelectedItemString = items[ran_item].name;
         }
         // This is also reached if the player selects an item
         ShopKeeperTalking = true;

@@ -42,7 +42,6 @@ public class ResFullscreenChecker : MonoBehaviour
 	
 	void OnMouseUp()
 	{
-		bool isFullscreen = true;
-		SetFullscreenOption(!(IsFullscreen == isFullscreen));
+		SetFullscreenOption(!IsFullscreen);
 	}
 }
