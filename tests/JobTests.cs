@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, played as a player would.
+// One test a job of the game, played as a player would.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class JobTests : Play
 {
 	[Fact]
-	public void J01_MainMenuFadesInAndShowsEntriesByProgress()
+	public void MainMenuFadesInAndShowsEntriesByProgress()
 	{
 		PlayerPrefs.SetInt("mainmenuentry", 2);
 		Load("Main");
@@ -25,7 +25,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J02_ClickingTheCurrentEntryStartsAPlayThroughOnce()
+	public void ClickingTheCurrentEntryStartsAPlayThroughOnce()
 	{
 		Load("Main");
 		Player.Wait(2);
@@ -43,7 +43,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J03_MenuWordsRewindAndResetAchievements()
+	public void MenuWordsRewindAndResetAchievements()
 	{
 		Load("Main");
 		Player.Type("HELLO");
@@ -61,7 +61,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J04_SceneA1WithThreeItemsGoesToB()
+	public void SceneA1WithThreeItemsGoesToB()
 	{
 		Load("A1");
 		Send("A1", "A1_SHK_Enter");
@@ -86,7 +86,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J05_SceneA2WithThreeItemsGoesToB()
+	public void SceneA2WithThreeItemsGoesToB()
 	{
 		Load("A2");
 		Player.Click("owl");
@@ -106,7 +106,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J06_SceneBTalksAboutItemsThenTheBookLeadsToTheEnding()
+	public void SceneBTalksAboutItemsThenTheBookLeadsToTheEnding()
 	{
 		PlayerPrefs.SetInt("E1_B_Intro", 3);
 		Load("B");
@@ -133,7 +133,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J07_SceneDFloristExchangeThenTheShop()
+	public void SceneDFloristExchangeThenTheShop()
 	{
 		PlayerPrefs.SetInt("ACH_FL_RIGHT", 1);
 		Load("D");
@@ -156,7 +156,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J08_PaintingEndingStartsTheNextPlayThrough()
+	public void PaintingEndingStartsTheNextPlayThrough()
 	{
 		GlobalSceneFlowManager.A1EndingChoice = "painting";
 		PlayerPrefs.SetInt("sc1start", 1);
@@ -173,7 +173,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J09_CreditsThenMenu2()
+	public void CreditsThenMenu2()
 	{
 		Load("C");
 		Assert.True(Saw("cursor hidden"));
@@ -192,7 +192,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J10_EndMenuCompletesTheGame()
+	public void EndMenuCompletesTheGame()
 	{
 		Load("Menu2");
 		GameObject music = Find("SFXBackground");
@@ -203,7 +203,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J11_PauseStopsTimeAndSoundAndResumes()
+	public void PauseStopsTimeAndSoundAndResumes()
 	{
 		Load("B");
 		Player.Key(KeyCode.Escape);
@@ -227,7 +227,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J12_NotesShowTheLevelsTipsOneByOne()
+	public void NotesShowTheLevelsTipsOneByOne()
 	{
 		Load("Main");
 		Assert.False(Find("NotesCheck").transform.Find("NotesButton").gameObject.activeSelf);
@@ -259,7 +259,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J13_ApplyAndKeepAResolution()
+	public void ApplyAndKeepAResolution()
 	{
 		Load("A1");
 		Player.Key(KeyCode.Escape);
@@ -284,7 +284,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J14_VolumeSliderSetsAndSavesTheVolume()
+	public void VolumeSliderSetsAndSavesTheVolume()
 	{
 		Load("A1");
 		Player.Key(KeyCode.Escape);
@@ -297,7 +297,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J15_CursorsFollowWhatThePlayerPoints()
+	public void CursorsFollowWhatThePlayerPoints()
 	{
 		Load("Main");
 		Assert.Equal("cursor BusyCursor", Player.Log.Last(l => l.StartsWith("cursor")));
@@ -313,7 +313,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J16_AchievementsAreReceivedSetStoredAndReset()
+	public void AchievementsAreReceivedSetStoredAndReset()
 	{
 		SteamAchievements steam = SteamAchievements.Instance;
 		Load("C");
@@ -328,7 +328,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J17_TimedUnlockWaitsItsTime()
+	public void TimedUnlockWaitsItsTime()
 	{
 		Load("C");
 		UnlockAchievement unlock = Add<UnlockAchievement>();
@@ -341,7 +341,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J18_ConversationPrototypeSwitchesObjectsInOrder()
+	public void ConversationPrototypeSwitchesObjectsInOrder()
 	{
 		Load("C");
 		ObjectStates states = Add<ObjectStates>();
@@ -361,7 +361,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J19_SmallBehaviours()
+	public void SmallBehaviours()
 	{
 		Load("A1");
 		MovePlayer mover = Add<MovePlayer>();
@@ -382,7 +382,7 @@ public class JobTests : Play
 	}
 
 	[Fact]
-	public void J20_TalkingMovesTheMouthAndAClickSkipsTheLine()
+	public void TalkingMovesTheMouthAndAClickSkipsTheLine()
 	{
 		AudioClip clip = AudioClip.Create("rug_a", 88200, 1, 44100, false);
 		clip.SetData(Enumerable.Repeat(0.5f, 44100).ToArray(), 0);
